@@ -441,9 +441,9 @@ public class enemyController : MonoBehaviour
         else if (isFromCollider)
         {
             int leftSideValue = UnityEngine.Random.Range(10, 20);
-            if (GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x <= 1.2f)
+            if (GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.localScale.x <= 1.2f)
                 leftSideValue = 15;
-            else if (GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x > 1.2f && GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x < 1.5f)
+            else if (GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.localScale.x > 1.2f && GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.localScale.x < 1.5f)
                 leftSideValue = 10;
             else
                 leftSideValue = 7;
