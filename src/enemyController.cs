@@ -503,6 +503,7 @@ public class enemyController : MonoBehaviour
         splittedPlayer.GetComponent<enemyController>().minScale = 0.3f;
         splittedPlayer.GetComponent<enemyController>().maxScale = GameManager.mee.maxScaleValue;
         splittedPlayer.GetComponent<enemyController>().setPlayerMass();
+        splittedPlayer.GetComponent<enemyController>().setPlayerName();
         splittedPlayer.GetComponent<enemyController>().setScaleValue();
         splittedPlayer.GetComponent<enemyController>().setSpeedValue();
         // Cancelled so the copy stays in its split flight (splitCase 0) instead of being switched
@@ -598,6 +599,7 @@ public class enemyController : MonoBehaviour
             newPlayer.GetComponent<enemyController>().minScale = 0.3f;
             newPlayer.GetComponent<enemyController>().maxScale = GameManager.mee.maxScaleValue;
             newPlayer.GetComponent<enemyController>().setPlayerMass();
+            newPlayer.GetComponent<enemyController>().setPlayerName();
             newPlayer.GetComponent<enemyController>().setScaleValue();
             newPlayer.GetComponent<enemyController>().setSpeedValue();
             newPlayer.GetComponent<enemyController>().CancelInvoke("setReadyToCollide");

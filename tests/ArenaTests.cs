@@ -151,6 +151,7 @@ public class ArenaTests
         enemyController piece = group[1].GetComponent<enemyController>();
         Assert.Equal(30, leader.mass);
         Assert.Equal(30, piece.mass);
+        Assert.Equal(leader.playerName, piece.playerNameTxtObj.GetComponent<TextMesh>().text);
         Assert.Equal(0, piece.splitCase);
         Assert.True(leader.isSplitted);
         Engine.Run(1.4f);
