@@ -239,7 +239,7 @@ public class enemyController : MonoBehaviour
                     // the name is indexed by a roll over the image count.
                     fidgetIndex = UnityEngine.Random.Range(0, GameManager.mee.fidgetImgs.Length);
                     playerName = GameManager.mee.offlinePlayerNamesListNew[fidgetIndex];
-                    playerQuad.GetComponent<MeshRenderer>().material.mainTexture = GameManager.mee.fidgetImgs[UnityEngine.Random.Range(0, GameManager.mee.fidgetImgs.Length)].texture;
+                    playerQuad.GetComponent<MeshRenderer>().material.mainTexture = GameManager.mee.fidgetImgs[fidgetIndex].texture;
                 }
 
             }
@@ -595,7 +595,7 @@ public class enemyController : MonoBehaviour
             newPlayer.GetComponent<enemyController>().defalutScaleValue = GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().defalutScaleValue;
             newPlayer.GetComponent<enemyController>().speedOfFidget = GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().speedOfFidget;
             newPlayer.GetComponent<enemyController>().playerQuad.GetComponent<loopRotate>().speed = newPlayer.GetComponent<enemyController>().speedOfFidget;
-            newPlayer.GetComponent<enemyController>().mass = GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().mass;
+            newPlayer.GetComponent<enemyController>().mass = newMassValue;
             newPlayer.GetComponent<enemyController>().minScale = 0.3f;
             newPlayer.GetComponent<enemyController>().maxScale = GameManager.mee.maxScaleValue;
             newPlayer.GetComponent<enemyController>().setPlayerMass();
@@ -893,8 +893,9 @@ public class enemyController : MonoBehaviour
         Vector3 currentRotation = new Vector3(0, 0, angle + 90 + 180);
         gameObject.GetComponent<Transform>().eulerAngles = currentRotation;
 
-        // Only the direction to targetPosition is used here. The step length is speedValue.
-        Vector3 targetPos = transform.up * speedValue;
+        // Steps the distance to targetPosition along the new rotation, so a booster's extra speed
+        // counts.
+        Vector3 targetPos = transform.up * lookAtTarget.magnitude;
         gameObject.transform.position += targetPos;
     }
 

@@ -171,8 +171,7 @@ public class ArenaTests
         ai.mass = 76;
         ai.splitPlayer(ai.gameObject);
         var group = GameManager.mee.enemyPlayerList[ai.playerIndex];
-        Assert.Equal(3, group.Count);
-        Assert.Equal(25, ai.mass);
+        Assert.Equal(new[] { 25, 25, 26 }, group.Select(p => p.GetComponent<enemyController>().mass));
         Assert.All(group.Skip(1), p => Assert.True(p.GetComponent<enemyController>().isDummyPlayer && p.GetComponent<enemyController>().splitCase == 0));
     }
 
