@@ -16,7 +16,7 @@ public static class PoolingSystemExtensions
                 piece = pool.Pop();
         if (piece == null)
         {
-            piece = Object.Instantiate(prefab, position, Quaternion.identity);
+            piece = Object.Instantiate(prefab);
             prefabOf[piece] = prefab;
         }
         piece.transform.position = position;

@@ -212,8 +212,6 @@ namespace UnityEngine
             position = worldPosition;
             eulerAngles = new Vector3(0f, 0f, worldAngle);
             localScale = parent == null ? worldScale : Unscale(worldScale, parent.lossyScale);
-            if (parent != null)
-                Engine.Wake(gameObject);
         }
 
         static Vector3 Turn(Vector3 v, float degrees)

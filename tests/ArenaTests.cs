@@ -133,6 +133,17 @@ public class ArenaTests
         Assert.False(eaten.isMoveNReset);
         Assert.True(eaten.GetComponent<CircleCollider2D>().enabled);
         Assert.InRange(eaten.mass, 5, 14);
+
+        eaten.mass = 50;
+        eaten.splitPlayer(eaten.gameObject);
+        enemyController piece = GameManager.mee.enemyPlayerList[eaten.playerIndex][1].GetComponent<enemyController>();
+        Engine.Step();
+        piece.transform.position = piece.splitTargetPos = eater.transform.position;
+        Engine.Step();
+        Assert.DoesNotContain(piece.gameObject, GameManager.mee.enemyPlayerList[eaten.playerIndex]);
+        Engine.Run(0.5f);
+        Assert.True(piece == null);
+        Assert.DoesNotContain(piece.gameObject, GameManager.mee.playersListLB);
     }
 
     [Fact]
