@@ -127,6 +127,7 @@ public class enemyController : MonoBehaviour
         AICheckCollider.transform.SetParent(GameManager.mee.AIPlayers_Parent.transform);
         // Both bounds are ints, so the delay is a whole number from 20 to 39 seconds.
         float listLbTime = UnityEngine.Random.Range(20, 40);
+        CancelInvoke("setReadyToSplit");
         Invoke("setReadyToSplit", listLbTime);
     }    
     private void OnDestroy()
@@ -171,6 +172,9 @@ public class enemyController : MonoBehaviour
         isReadyToMove = false;
         // Frees this face index for reuse.
         GameManager.mee.AIPlayerIndexs.Remove(fidgetIndex);
+        // Leaves its group. A leader gets a slot anew in resetEnemy, and a piece it leaves behind
+        // takes over the old group.
+        GameManager.mee.enemyPlayerList[playerIndex].Remove(gameObject);
         targetObj = obj;
         if (targetObj != null)
         {
@@ -191,7 +195,6 @@ public class enemyController : MonoBehaviour
             readyToCollide = true;
             splitCase = 2;
             CancelInvoke();
-            GameManager.mee.enemyPlayerList[playerIndex].Remove(gameObject);
             Invoke("destroyGameObject", 0.5f);
         }
     }
@@ -294,6 +297,7 @@ public class enemyController : MonoBehaviour
     public void resetEnemy()
     {
         BoosterSpeedValue = 0;
+        isSplitted = false;
         playerNameParent.SetActive(true);
         // Normal movement starts 0.3 s later, when splitCase becomes 2.
         Invoke("setReadyToCollide", 0.3f);
@@ -320,6 +324,7 @@ public class enemyController : MonoBehaviour
         posCheckCount = 0;
         generatePos();
         CancelInvoke("setReadyToSplit");
+        Invoke("setReadyToSplit", UnityEngine.Random.Range(20, 40));
         // Range(0, 4) yields 0 to 3, so one spawn in four is a forced attacker.
         int randomForceAttackPlayer = UnityEngine.Random.Range(0, 4);
         if (randomForceAttackPlayer == 1)
@@ -528,7 +533,9 @@ public class enemyController : MonoBehaviour
                     targetValue = 4;
                 // targetValue is mass/25 up to mass 100, otherwise 4 pieces. Example: mass 76
                 // gives 3 pieces of 25, and the odd remainder makes the last one 26, for 76 in
-                // total.
+                // total. Below mass 25 there is no piece to make, so nothing splits.
+                if (targetValue == 0)
+                    break;
                 var newMassValue = GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass / targetValue;
 
                 bool isOdd = false;
@@ -563,14 +570,14 @@ public class enemyController : MonoBehaviour
 
     void splitPlayer(Vector3 pos, int index, int splitCountValue, int newMassValue, bool isFromCollider, GameObject existedGameObject, int existPlayerIndex)
     {
-        // When index holds the object being split, that object only shrinks to its share. Any
-        // other index spawns a new copy beside it.
-        if (index < GameManager.mee.enemyPlayerList[playerIndex].Count && GameManager.mee.enemyPlayerList[playerIndex][index].GetInstanceID() == existedGameObject.GetInstanceID())
+        // The object being split keeps the first share and only shrinks to it. Every other share
+        // spawns a new copy beside it.
+        if (index == 0)
         {
-            GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().mass = newMassValue;
-            GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().setPlayerMass();
-            GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().setScaleValue();
-            GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().setSpeedValue();
+            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().mass = newMassValue;
+            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().setPlayerMass();
+            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().setScaleValue();
+            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().setSpeedValue();
         }
         else
         {

@@ -120,9 +120,12 @@ public class ArenaTests
         enemyController eater = Arena.AI(0), eaten = Arena.AI(1);
         eater.mass = 40;
         eaten.mass = 14;
+        eaten.isSplitted = true;
+        int groups = GameManager.mee.enemyPlayerList.Count;
         eaten.transform.position = eater.transform.position + new Vector3(0.5f, 0f, 0f);
         Engine.Step();
         Assert.Equal(40 + 5 + 14 / 5, eater.mass);
+        Assert.DoesNotContain(eaten.gameObject, GameManager.mee.enemyPlayerList[eaten.playerIndex]);
         Assert.Equal(14 / 5, Arena.Pickups("foodType2").Length);
         Assert.True(eaten.isMoveNReset);
         Assert.False(eaten.GetComponent<CircleCollider2D>().enabled);
@@ -133,6 +136,8 @@ public class ArenaTests
         Assert.False(eaten.isMoveNReset);
         Assert.True(eaten.GetComponent<CircleCollider2D>().enabled);
         Assert.InRange(eaten.mass, 5, 14);
+        Assert.Equal(groups, GameManager.mee.enemyPlayerList.Count);
+        Assert.False(eaten.isSplitted);
 
         eaten.mass = 50;
         eaten.splitPlayer(eaten.gameObject);
@@ -144,6 +149,12 @@ public class ArenaTests
         Engine.Run(0.5f);
         Assert.True(piece == null);
         Assert.DoesNotContain(piece.gameObject, GameManager.mee.playersListLB);
+
+        // Out of everyone's reach, the respawned AI gets ready to split again.
+        eaten.enabled = false;
+        eaten.transform.position = new Vector3(500f, 500f, 0f);
+        Engine.Run(40f);
+        Assert.True(eaten.isReadyToSplit);
     }
 
     [Fact]
@@ -179,9 +190,13 @@ public class ArenaTests
     {
         Arena.Load(1.5f);
         enemyController ai = Arena.AI(0);
+        var group = GameManager.mee.enemyPlayerList[ai.playerIndex];
+        ai.mass = 24;
+        ai.splitPlayer(ai.gameObject);
+        Assert.Single(group);
+        Assert.Equal(24, ai.mass);
         ai.mass = 76;
         ai.splitPlayer(ai.gameObject);
-        var group = GameManager.mee.enemyPlayerList[ai.playerIndex];
         Assert.Equal(new[] { 25, 25, 26 }, group.Select(p => p.GetComponent<enemyController>().mass));
         Assert.All(group.Skip(1), p => Assert.True(p.GetComponent<enemyController>().isDummyPlayer && p.GetComponent<enemyController>().splitCase == 0));
     }

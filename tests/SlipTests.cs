@@ -46,5 +46,9 @@ public class SlipTests
         ai.splitPlayer(group[1]);
         Assert.Equal(4, group.Count);
         Assert.Equal(25 + 76, group.Sum(p => p.GetComponent<enemyController>().mass));
+        // A piece whose place in the group is past its own share count.
+        group[3].GetComponent<enemyController>().mass = 30;
+        ai.splitPlayer(group[3]);
+        Assert.Equal(25 + 25 + 25 + 30, group.Sum(p => p.GetComponent<enemyController>().mass));
     }
 }
