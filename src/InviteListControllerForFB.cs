@@ -157,10 +157,10 @@ public class InviteListControllerForFB : MonoBehaviour
                             if (item1.myData.ID == item)
                             {
                                 item1.Togglesbtn.gameObject.SetActive(false);
-                                // The key is the friend's first name, so friends who share a first
-                                // name share one stored time. The time is stored in the current
+                                // The key is the friend's ID, so friends who share a first name
+                                // keep their own times. The time is stored in the current
                                 // culture's format.
-                                PlayerPrefs.SetString(item1.myData.FirstName, DateTime.Now.ToString());
+                                PlayerPrefs.SetString(item1.myData.ID, DateTime.Now.ToString());
                             }
                         }
                     }

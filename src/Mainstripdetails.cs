@@ -30,9 +30,9 @@ public class Mainstripdetails : MonoBehaviour
 
     public void checkDateSent()
     {
-        // HandleResult stores the time of a challenge under the friend's first name, in the
-        // current culture's format. The toggle stays hidden for a day after it.
-        bool isSentToday = PlayerPrefs.HasKey(myData.FirstName) && DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(myData.FirstName)) < TimeSpan.FromDays(1);
+        // HandleResult stores the time of a challenge under the friend's ID, in the current
+        // culture's format. The toggle stays hidden for a day after it.
+        bool isSentToday = PlayerPrefs.HasKey(myData.ID) && DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(myData.ID)) < TimeSpan.FromDays(1);
         Togglesbtn.gameObject.SetActive(!isSentToday);
     }
 }

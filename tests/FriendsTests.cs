@@ -47,10 +47,10 @@ public class FriendsTests
         Assert.Equal(new[] { false, true, false }, strips.Select(s => s.Togglesbtn.gameObject.activeInHierarchy));
         Assert.All(strips, s => Assert.False(s.Togglesbtn.isOn || s.myData.isInvitableNow));
         Assert.False(InviteListControllerForFB.mee.selectAllandd.isOn);
-        Assert.Equal(new[] { true, false, true }, strips.Select(s => PlayerPrefs.HasKey(s.myData.FirstName)));
+        Assert.Equal(new[] { true, false, true }, strips.Select(s => PlayerPrefs.HasKey(s.myData.ID)));
         InviteListControllerForFB.mee.CreateOrUpdateListWithData();
         Assert.Equal(new[] { false, true, false }, strips.Select(s => s.Togglesbtn.gameObject.activeInHierarchy));
-        PlayerPrefs.SetString("Ann", DateTime.Now.AddDays(-2).ToString());
+        PlayerPrefs.SetString("id-Ann", DateTime.Now.AddDays(-2).ToString());
         InviteListControllerForFB.mee.CreateOrUpdateListWithData();
         Assert.True(strips[0].Togglesbtn.gameObject.activeInHierarchy);
     }
@@ -62,7 +62,7 @@ public class FriendsTests
         FB.IsLoggedIn = true;
         InviteListControllerForFB.mee.inviteNowclick();
         Assert.Equal("Please select friends to Challenge..!", Toast());
-        Assert.All(strips, s => Assert.False(PlayerPrefs.HasKey(s.myData.FirstName)));
+        Assert.All(strips, s => Assert.False(PlayerPrefs.HasKey(s.myData.ID)));
         Assert.All(strips, s => Assert.True(s.Togglesbtn.gameObject.activeInHierarchy));
     }
 
@@ -76,6 +76,6 @@ public class FriendsTests
         Arena.Call(InviteListControllerForFB.mee, "HandleResult", new Answer { Cancelled = true, RawResult = "{}" });
         Assert.Equal("Challenge cancelled..!", Toast());
         Assert.True(strips[0].Togglesbtn.isOn && strips[0].Togglesbtn.gameObject.activeInHierarchy && strips[0].myData.isInvitableNow);
-        Assert.False(PlayerPrefs.HasKey("Ann"));
+        Assert.False(PlayerPrefs.HasKey("id-Ann"));
     }
 }
