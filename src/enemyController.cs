@@ -574,10 +574,10 @@ public class enemyController : MonoBehaviour
         // spawns a new copy beside it.
         if (index == 0)
         {
-            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().mass = newMassValue;
-            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().setPlayerMass();
-            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().setScaleValue();
-            GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().setSpeedValue();
+            existedGameObject.GetComponent<enemyController>().mass = newMassValue;
+            existedGameObject.GetComponent<enemyController>().setPlayerMass();
+            existedGameObject.GetComponent<enemyController>().setScaleValue();
+            existedGameObject.GetComponent<enemyController>().setSpeedValue();
         }
         else
         {
