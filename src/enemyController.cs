@@ -83,7 +83,7 @@ public class enemyController : MonoBehaviour
         isReadyToShoot = false;
         speedOfFidget = GameManager.mee.fidgetInitialSpeed;
         // The first child must carry a loopRotate.
-        transform.GetChild(0).gameObject.GetComponent<loopRotate>().speed = speedOfFidget;
+        transform.GetChild(0).GetComponent<loopRotate>().speed = speedOfFidget;
         if (GameManager.isOfflineMode || GameManager.isForceOfflineMode)
         {
             fidgetIndex = UnityEngine.Random.Range(0, GameManager.mee.fidgetImgs.Length);
@@ -126,9 +126,8 @@ public class enemyController : MonoBehaviour
         GameManager.mee.playersListLB.Add(gameObject);
         AICheckCollider.transform.SetParent(GameManager.mee.AIPlayers_Parent.transform);
         // Both bounds are ints, so the delay is a whole number from 20 to 39 seconds.
-        float listLbTime = UnityEngine.Random.Range(20, 40);
         CancelInvoke("setReadyToSplit");
-        Invoke("setReadyToSplit", listLbTime);
+        Invoke("setReadyToSplit", UnityEngine.Random.Range(20, 40));
     }    
     private void OnDestroy()
     {
@@ -319,8 +318,6 @@ public class enemyController : MonoBehaviour
         }
         isFirstTimeScaleValue = false;
 
-        
-        Vector3 targetPos = new Vector3(UnityEngine.Random.Range(GameManager.mee.Min.x, GameManager.mee.Max.x), UnityEngine.Random.Range(GameManager.mee.Min.y, GameManager.mee.Max.y), 0);
         posCheckCount = 0;
         generatePos();
         CancelInvoke("setReadyToSplit");
@@ -361,9 +358,7 @@ public class enemyController : MonoBehaviour
 
     public void splitClick()
     {
-        int targetCountEnemyPlayerList;
-        
-        targetCountEnemyPlayerList = GameManager.mee.enemyPlayerList[playerIndex].Count;
+        int targetCountEnemyPlayerList = GameManager.mee.enemyPlayerList[playerIndex].Count;
 
         // The count is read before the loop, so copies appended during this pass are not split
         // again in the same pass.
@@ -377,8 +372,7 @@ public class enemyController : MonoBehaviour
                 if (GameManager.mee.enemyPlayerList[playerIndex][i] == null)
                 {
                     isReadyToSplit = false;
-                    float listLbTime = UnityEngine.Random.Range(20, 40);
-                    Invoke("setReadyToSplit", listLbTime);
+                    Invoke("setReadyToSplit", UnityEngine.Random.Range(20, 40));
                     return;
                 }
 
@@ -411,15 +405,13 @@ public class enemyController : MonoBehaviour
         }
 
         isReadyToSplit = false;
-        float listLbTime1 = UnityEngine.Random.Range(20, 40);
-        Invoke("setReadyToSplit", listLbTime1);
+        Invoke("setReadyToSplit", UnityEngine.Random.Range(20, 40));
         isSplitted = true;
     }
 
     public void GetClosestObject(int index, int splitCountValue, int newMassValue, bool isFromCollider = false, GameObject existedGameObject = null, int existPlayerIndex = 0)
     {
         nearEnemyObj = null;
-        int splitForceValue = UnityEngine.Random.Range(0, 4);
         // Random.Range with ints excludes the upper bound, so this yields 0 to 3 and only the four
         // axis-aligned directions below are chosen.
         int splitDirectionType = UnityEngine.Random.Range(0, 4);
@@ -482,10 +474,6 @@ public class enemyController : MonoBehaviour
         GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().setScaleValue();
         GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().setSpeedValue();
 
-        Vector3 targetPos = pos;
-
-        splittedPlayer = null;
-
         splittedPlayer = Instantiate(GameManager.mee.AIPlayerPrefab, GameManager.mee.enemyPlayerList[playerIndex][index].transform.position, Quaternion.identity);
         splittedPlayer.transform.SetParent(GameManager.mee.AIPlayers_Parent.transform);
         // The quad and name are reparented out of the copy, so its scale does not carry over to
@@ -499,7 +487,7 @@ public class enemyController : MonoBehaviour
         splittedPlayer.GetComponent<enemyController>().playerIndex = GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().playerIndex;
 
         GameManager.mee.enemyPlayerList[playerIndex].Add(splittedPlayer);
-        splittedPlayer.GetComponent<enemyController>().splitTargetPos = targetPos;
+        splittedPlayer.GetComponent<enemyController>().splitTargetPos = pos;
         splittedPlayer.GetComponent<enemyController>().readyToCollide = false;
         splittedPlayer.GetComponent<enemyController>().defalutScaleValue = GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().defalutScaleValue;
         splittedPlayer.GetComponent<enemyController>().speedOfFidget = GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().speedOfFidget;
@@ -583,9 +571,8 @@ public class enemyController : MonoBehaviour
         {
             // The copy lands at twice the axis offset from the split object. Example: an offset of
             // 15 puts it 30 units away.
-            Vector3 targetPos = GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].GetComponent<enemyController>().transform.position + pos * 2;
-            GameObject newPlayer = null;
-            newPlayer = Instantiate(GameManager.mee.AIPlayerPrefab, GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.position, Quaternion.identity);
+            Vector3 targetPos = GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.position + pos * 2;
+            GameObject newPlayer = Instantiate(GameManager.mee.AIPlayerPrefab, GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.position, Quaternion.identity);
 
             newPlayer.transform.SetParent(GameManager.mee.AIPlayers_Parent.transform);
             newPlayer.GetComponent<enemyController>().playerQuad.transform.SetParent(GameManager.mee.AIPlayers_Parent.transform);
@@ -627,7 +614,7 @@ public class enemyController : MonoBehaviour
             transform.localScale = Vector3.one * defalutScaleValue;
         
         AICheckCollider.transform.position = gameObject.transform.position;
-        playerNameParent.transform.localScale = gameObject.transform.localScale * 1f;
+        playerNameParent.transform.localScale = gameObject.transform.localScale;
         playerNameParent.transform.position = gameObject.transform.position;
     }
     void FixedUpdate()
@@ -662,12 +649,8 @@ public class enemyController : MonoBehaviour
                             moveEnemyPlayer();
                         else
                         {
-
-                            gameObject.GetComponent<Transform>().eulerAngles = GameManager.mee.enemyPlayerList[playerIndex][0].transform.eulerAngles;
-                            Vector3 part = transform.up * speedValue;
-
-                            gameObject.transform.position += part;
-
+                            transform.eulerAngles = GameManager.mee.enemyPlayerList[playerIndex][0].transform.eulerAngles;
+                            transform.position += transform.up * speedValue;
                         }
                     }
 
@@ -755,7 +738,7 @@ public class enemyController : MonoBehaviour
                     float distance = (gameObject.transform.position - colliders[i].gameObject.transform.position).magnitude;
                     if (distance < minimumDistance)
                     {
-                        nearEnemyObj = colliders[i].transform.gameObject;
+                        nearEnemyObj = colliders[i].gameObject;
                         forceEscapedObj = null;
                         minimumDistance = distance;
                     }
@@ -782,7 +765,7 @@ public class enemyController : MonoBehaviour
                 {
                     if (forceEscapedObj == null || foodColliders[i].gameObject.GetInstanceID() != forceEscapedObj.GetInstanceID())
                     {
-                        nearFoodObj = foodColliders[i].transform.gameObject;
+                        nearFoodObj = foodColliders[i].gameObject;
                         foodMinimumDistance = distance;
                         forceEscapedObj = null;
                     }
@@ -823,7 +806,7 @@ public class enemyController : MonoBehaviour
                     float distance = (gameObject.transform.position - colliders[i].gameObject.transform.position).magnitude;
                     if (distance < minimumDistance)
                     {
-                        nearEnemyObj = colliders[i].transform.gameObject;
+                        nearEnemyObj = colliders[i].gameObject;
                         minimumDistance = distance;
                         forceEscapedObj = null;
                     }
@@ -885,7 +868,7 @@ public class enemyController : MonoBehaviour
     }
     void setAIRotation(Vector3 targetPosition)
     {
-        Vector3 lookAtTarget = (Vector3)targetPosition - transform.position;
+        Vector3 lookAtTarget = targetPosition - transform.position;
         // Vector2.Angle is unsigned, so the sign comes from whether the target lies below.
         // Negative angles are then wrapped into 0 to 359.
         float signValue = (targetPosition.y < transform.position.y) ? -1.0f : 1.0f;
@@ -898,12 +881,11 @@ public class enemyController : MonoBehaviour
         // Adding 270 degrees turns transform.up toward the target. Example: a target straight to
         // the right gives angle 0, z = 270 and up = (1, 0).
         Vector3 currentRotation = new Vector3(0, 0, angle + 90 + 180);
-        gameObject.GetComponent<Transform>().eulerAngles = currentRotation;
+        transform.eulerAngles = currentRotation;
 
         // Steps the distance to targetPosition along the new rotation, so a booster's extra speed
         // counts.
-        Vector3 targetPos = transform.up * lookAtTarget.magnitude;
-        gameObject.transform.position += targetPos;
+        transform.position += transform.up * lookAtTarget.magnitude;
     }
 
     public void setScaleValue()

@@ -90,11 +90,14 @@ public class ArenaTests
         Engine.Step();
         Assert.Equal(0.05f, ai.BoosterSpeedValue);
         Assert.True(ai.boosterEffect.activeInHierarchy && booster.activeInHierarchy);
+        // Out of reach while boosted, so nothing eats it.
+        ai.GetComponent<CircleCollider2D>().enabled = false;
         Engine.Run(5f);
         Assert.False(ai.boosterEffect.activeInHierarchy);
         Assert.True(ai.BoosterSpeedValue > 0f);
         Engine.Run(1.1f);
         Assert.Equal(0f, ai.BoosterSpeedValue);
+        ai.GetComponent<CircleCollider2D>().enabled = true;
 
         GameObject coin = Arena.Pickups("coin")[0];
         Vector3 coinPos = coin.transform.position;
@@ -103,6 +106,8 @@ public class ArenaTests
         Assert.True(coin.activeInHierarchy);
         Assert.NotEqual(coinPos.ToString(), coin.transform.position.ToString());
 
+        // Mass 5 leaves a single piece.
+        Arena.AI(1).mass = 5;
         GameManager.mee.generateFoodForDie(Arena.AI(1).gameObject);
         Arena.AI(1).transform.position = new Vector3(100f, 100f, 0f);
         GameObject pooled = Arena.Pickups("foodType2")[0];
