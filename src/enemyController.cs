@@ -66,7 +66,7 @@ public class enemyController : MonoBehaviour
     /// Starts at -1 so the first counted spawn brings it to 0.
     /// </summary>
     public static int enemyCount = -1;
-    bool isFirstTimeScaleValue = true;
+    bool isFirstSpawn = true;
     public bool isReadyToShoot = true;
     public float distanceToSpitPlayer = 1f;
     public float enemyRegion = 10f;
@@ -106,12 +106,12 @@ public class enemyController : MonoBehaviour
         {
             // When spawns start big, mass is 5 to 39. Otherwise it is 5 to 24 and the shared count
             // is bumped.
-            if (isFirstTimeScaleValue && GameManager.startWithBigSize)
+            if (isFirstSpawn && GameManager.startWithBigSize)
             {
                 if (splitCase == -1)
                     mass = UnityEngine.Random.Range(5, 40);
             }
-            else if (isFirstTimeScaleValue)
+            else if (isFirstSpawn)
             {
                 enemyCount++;
                 if (splitCase == -1)
@@ -206,8 +206,8 @@ public class enemyController : MonoBehaviour
     void generatePos()
     {
         Vector3 targetPos = new Vector3(UnityEngine.Random.Range(GameManager.mee.Min.x, GameManager.mee.Max.x), UnityEngine.Random.Range(GameManager.mee.Min.y, GameManager.mee.Max.y), 0);
-        Collider2D[] listLength = Physics2D.OverlapBoxAll(new Vector2(targetPos.x, targetPos.y), new Vector3(20, 15, 0), 0f, onlyPlayerMask);
-        if (listLength.Length != 0 && posCheckCount < 10)
+        Collider2D[] playersInRange = Physics2D.OverlapBoxAll(new Vector2(targetPos.x, targetPos.y), new Vector3(20, 15, 0), 0f, onlyPlayerMask);
+        if (playersInRange.Length != 0 && posCheckCount < 10)
         {
             posCheckCount++;
             generatePos();
@@ -312,11 +312,11 @@ public class enemyController : MonoBehaviour
         maxScale = GameManager.mee.maxScaleValue;
         minSpeed = 1f;
 
-        if (!isFirstTimeScaleValue)
+        if (!isFirstSpawn)
         {
             mass = UnityEngine.Random.Range(5, 15);
         }
-        isFirstTimeScaleValue = false;
+        isFirstSpawn = false;
 
         posCheckCount = 0;
         generatePos();
@@ -358,11 +358,11 @@ public class enemyController : MonoBehaviour
 
     public void splitClick()
     {
-        int targetCountEnemyPlayerList = GameManager.mee.enemyPlayerList[playerIndex].Count;
+        int pieceCount = GameManager.mee.enemyPlayerList[playerIndex].Count;
 
         // The count is read before the loop, so copies appended during this pass are not split
         // again in the same pass.
-        for (int i = 0; i < targetCountEnemyPlayerList; i++)
+        for (int i = 0; i < pieceCount; i++)
         {
             if (mass >= GameManager.mee.splitActiveCount)
             {
@@ -418,50 +418,50 @@ public class enemyController : MonoBehaviour
 
         if (!isFromCollider)
         {
-            int leftSideValue = UnityEngine.Random.Range(25, 35);
+            int splitOffset = UnityEngine.Random.Range(25, 35);
             // The offset multiplier depends on scale tier: 20 up to 1.2, 15 between 1.2 and 1.5,
             // otherwise 10. Scale 1.0 gives 20, 1.4 gives 21 and 2.0 gives 20, so the throw
             // distance stays close to 20.
             if (GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x <= 1.2f)
-                leftSideValue = 20;
+                splitOffset = 20;
             else if (GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x > 1.2f && GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x < 1.5f)
-                leftSideValue = 15;
+                splitOffset = 15;
             else
-                leftSideValue = 10;
+                splitOffset = 10;
 
             // The head child is moved along the piece's local x, and its world position becomes
             // the point the copy flies to.
-            GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().dummyPlayerHead.transform.localPosition = new Vector3(GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x * leftSideValue, 0, 0);
+            GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().dummyPlayerHead.transform.localPosition = new Vector3(GameManager.mee.enemyPlayerList[playerIndex][index].transform.localScale.x * splitOffset, 0, 0);
 
             splitPlayer(GameManager.mee.enemyPlayerList[playerIndex][index].GetComponent<enemyController>().dummyPlayerHead.transform.position, index, splitCountValue, newMassValue);
         }
         else if (isFromCollider)
         {
-            int leftSideValue = UnityEngine.Random.Range(10, 20);
+            int splitOffset = UnityEngine.Random.Range(10, 20);
             if (GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.localScale.x <= 1.2f)
-                leftSideValue = 15;
+                splitOffset = 15;
             else if (GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.localScale.x > 1.2f && GameManager.mee.enemyPlayerList[playerIndex][existPlayerIndex].transform.localScale.x < 1.5f)
-                leftSideValue = 10;
+                splitOffset = 10;
             else
-                leftSideValue = 7;
+                splitOffset = 7;
 
 
             if (splitDirectionType == 0)
-                splitPlayer(new Vector3(-leftSideValue, 0, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(-splitOffset, 0, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
             else if (splitDirectionType == 1)
-                splitPlayer(new Vector3(leftSideValue, 0, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(splitOffset, 0, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
             else if (splitDirectionType == 2)
-                splitPlayer(new Vector3(0, leftSideValue, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(0, splitOffset, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
             else if (splitDirectionType == 3)
-                splitPlayer(new Vector3(0, -leftSideValue, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(0, -splitOffset, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
             else if (splitDirectionType == 4)
-                splitPlayer(new Vector3(-leftSideValue, -leftSideValue, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(-splitOffset, -splitOffset, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
             else if (splitDirectionType == 5)
-                splitPlayer(new Vector3(leftSideValue, -leftSideValue, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(splitOffset, -splitOffset, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
             else if (splitDirectionType == 6)
-                splitPlayer(new Vector3(-leftSideValue, leftSideValue, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(-splitOffset, splitOffset, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
             else
-                splitPlayer(new Vector3(leftSideValue, leftSideValue, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
+                splitPlayer(new Vector3(splitOffset, splitOffset, 0), index, splitCountValue, newMassValue, isFromCollider, existedGameObject, existPlayerIndex);
         }
 
 
@@ -514,40 +514,40 @@ public class enemyController : MonoBehaviour
             if (obj.GetInstanceID() == GameManager.mee.enemyPlayerList[playerIndex][j].GetInstanceID())
             {
                 
-                int targetValue = 0;
+                int splitCountValue = 0;
                 if (GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass <= 100)
-                    targetValue = GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass / 25;
+                    splitCountValue = GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass / 25;
                 else
-                    targetValue = 4;
-                // targetValue is mass/25 up to mass 100, otherwise 4 pieces. Example: mass 76
+                    splitCountValue = 4;
+                // splitCountValue is mass/25 up to mass 100, otherwise 4 pieces. Example: mass 76
                 // gives 3 pieces of 25, and the odd remainder makes the last one 26, for 76 in
                 // total. Below mass 25 there is no piece to make, so nothing splits.
-                if (targetValue == 0)
+                if (splitCountValue == 0)
                     break;
-                var newMassValue = GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass / targetValue;
+                var newMassValue = GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass / splitCountValue;
 
                 bool isOdd = false;
-                    if ((GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass % targetValue) != 0)
+                    if ((GameManager.mee.enemyPlayerList[playerIndex][j].GetComponent<enemyController>().mass % splitCountValue) != 0)
                         isOdd = true;
                     else
                         isOdd = false;
 
-                for (int i = 0; i < targetValue; i++)
+                for (int i = 0; i < splitCountValue; i++)
                 {
                     if (!isOdd)
                     {
-                        GetClosestObject(i, targetValue, newMassValue, true, GameManager.mee.enemyPlayerList[playerIndex][j], j);
+                        GetClosestObject(i, splitCountValue, newMassValue, true, GameManager.mee.enemyPlayerList[playerIndex][j], j);
 
                     }
                     else if (isOdd)
                     {
-                        if (i < targetValue - 1)
+                        if (i < splitCountValue - 1)
                         {
-                            GetClosestObject(i, targetValue, newMassValue, true, GameManager.mee.enemyPlayerList[playerIndex][j], j);
+                            GetClosestObject(i, splitCountValue, newMassValue, true, GameManager.mee.enemyPlayerList[playerIndex][j], j);
                         }
                         else
                         {
-                            GetClosestObject(i, targetValue, newMassValue + 1, true, GameManager.mee.enemyPlayerList[playerIndex][j], j);
+                            GetClosestObject(i, splitCountValue, newMassValue + 1, true, GameManager.mee.enemyPlayerList[playerIndex][j], j);
                         }
                     }
                 }
@@ -836,13 +836,13 @@ public class enemyController : MonoBehaviour
                 return;
             }
 
-            Vector3 part = transform.position + (nearEnemyObj.transform.position - transform.position).normalized * (speedValue + BoosterSpeedValue);
-            setAIRotation(part);
+            Vector3 targetPoint = transform.position + (nearEnemyObj.transform.position - transform.position).normalized * (speedValue + BoosterSpeedValue);
+            setAIRotation(targetPoint);
         }
         else if (nearFoodObj != null)
         {
-            Vector3 part = transform.position + (nearFoodObj.transform.position - transform.position).normalized * (speedValue + BoosterSpeedValue);
-            setAIRotation(part);
+            Vector3 targetPoint = transform.position + (nearFoodObj.transform.position - transform.position).normalized * (speedValue + BoosterSpeedValue);
+            setAIRotation(targetPoint);
         }
         else
         {
@@ -1154,8 +1154,8 @@ public class enemyController : MonoBehaviour
         {
             // The gain is 5 plus a fifth of the eaten mass, using integer division. Example:
             // eating mass 23 gives 5 + 4 = 9.
-            int getValue = 5 + (obj.GetComponent<enemyController>().mass / 5);
-            mass += getValue;
+            int massGain = 5 + (obj.GetComponent<enemyController>().mass / 5);
+            mass += massGain;
             setPlayerMass();
             setScaleValue();
             transform.localScale = Vector3.one * defalutScaleValue;
@@ -1195,8 +1195,8 @@ public class enemyController : MonoBehaviour
             removeNearObj();
             if (obj.GetComponent<enemyController>().mass < mass)
             {
-                int getValue = 5 + (obj.GetComponent<enemyController>().mass / 5);
-                mass += getValue;
+                int massGain = 5 + (obj.GetComponent<enemyController>().mass / 5);
+                mass += massGain;
                 setPlayerMass();
                 setScaleValue();
                 transform.localScale = Vector3.one * defalutScaleValue;
