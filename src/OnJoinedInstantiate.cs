@@ -42,15 +42,15 @@ public class OnJoinedInstantiate : MonoBehaviour
                     spawnPosition = SpawnPosition.position;
                 }
 
-                Vector3 randomPositionnew = Random.insideUnitSphere;
-                randomPositionnew.y = 0f;
-                randomPositionnew = randomPositionnew.normalized;
+                Vector3 randomDirection = Random.insideUnitSphere;
+                randomDirection.y = 0f;
+                randomDirection = randomDirection.normalized;
 
-                Vector3 offsetPosition = spawnPosition + PositionOffset * randomPositionnew;
+                Vector3 offsetPosition = spawnPosition + PositionOffset * randomDirection;
                 offsetPosition.z = 0f;
 
               // In challenge modes the AI starts 3.5 s after joining, otherwise at once.
-              if(GameManager.challengeModeType != 0)
+              if(GameManager.challengeModeType != GameManager.challengeMode_Type.Offline)
                 {
                     Invoke("callToStartAI", 3.5f);
                 }
@@ -88,13 +88,9 @@ public class OnJoinedInstantiate : MonoBehaviour
     void generatePos()
     {
 
-        GameObject playerObj = null;
-
-
         Vector3 offsetPosition = new Vector3(Random.Range(GameManager.mee.Min.x, GameManager.mee.Max.x ), Random.Range(GameManager.mee.Min.y, GameManager.mee.Max.y), 0f) ;
 
-        Collider2D[] objsInRange;
-        objsInRange = Physics2D.OverlapBoxAll(offsetPosition, new Vector3(20f, 20f, 0f), 0f, otherPlayerMask);
+        Collider2D[] objsInRange = Physics2D.OverlapBoxAll(offsetPosition, new Vector3(20f, 20f, 0f), 0f, otherPlayerMask);
         // Retries with a fresh random point while the 20x20 box around it touches anything on
         // otherPlayerMask. After 100 retries the player is placed at the last point even if
         // occupied, which also caps the recursion depth.
@@ -108,7 +104,7 @@ public class OnJoinedInstantiate : MonoBehaviour
 
         else
         {
-            playerObj = Instantiate(PrefabsToInstantiate[0], offsetPosition, Quaternion.identity);
+            GameObject playerObj = Instantiate(PrefabsToInstantiate[0], offsetPosition, Quaternion.identity);
 
             GameManager.mee.myPlayerList.Add(playerObj);
             // Incremented before naming, so a count starting at 0 gives "player1".
@@ -159,9 +155,9 @@ public class OnJoinedInstantiate : MonoBehaviour
             // child count.
             GameManager.mee.FoodParticleParent.transform.GetChild(i).gameObject.SetActive(true);
             myFoodPos = new Vector3(Random.Range(GameManager.mee.Min.x, GameManager.mee.Max.x), Random.Range(GameManager.mee.Min.y, GameManager.mee.Max.y), 0f);
-            GameManager.mee.FoodParticleParent.transform.GetChild(i).gameObject.transform.localScale  = Vector3.one * Random.Range(0.6f, 1.1f);
+            GameManager.mee.FoodParticleParent.transform.GetChild(i).localScale  = Vector3.one * Random.Range(0.6f, 1.1f);
            // Uses localPosition, so Min and Max are taken in FoodParticleParent's local space.
-           GameManager.mee.FoodParticleParent.transform.GetChild(i).gameObject.transform.localPosition = myFoodPos;
+           GameManager.mee.FoodParticleParent.transform.GetChild(i).localPosition = myFoodPos;
 
 
         }
