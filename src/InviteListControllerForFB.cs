@@ -149,18 +149,18 @@ public class InviteListControllerForFB : MonoBehaviour
                 }
                 if (myIDs != null)
                 {
-                    foreach (var item in myIDs)
+                    foreach (var id in myIDs)
                     {
-                        Debug.Log("sentsettdone=" + item);
-                        foreach (var item1  in allMyStrips)
+                        Debug.Log("sentsettdone=" + id);
+                        foreach (var strip in allMyStrips)
                         {
-                            if (item1.myData.ID == item)
+                            if (strip.myData.ID == id)
                             {
-                                item1.Togglesbtn.gameObject.SetActive(false);
+                                strip.Togglesbtn.gameObject.SetActive(false);
                                 // The key is the friend's ID, so friends who share a first name
                                 // keep their own times. The time is stored in the current
                                 // culture's format.
-                                PlayerPrefs.SetString(item1.myData.ID, DateTime.Now.ToString());
+                                PlayerPrefs.SetString(strip.myData.ID, DateTime.Now.ToString());
                             }
                         }
                     }
