@@ -310,7 +310,6 @@ public class enemyController : MonoBehaviour
         minSpeed = 1f;
         minScale = 0.2f;
         maxScale = GameManager.mee.maxScaleValue;
-        minSpeed = 1f;
 
         if (!isFirstSpawn)
         {
